@@ -1,10 +1,11 @@
 using Android.App;
+using Android.Content;
 using Android.Content.PM;
 using Android.OS;
+using Android.Views;
 using Android.Widget;
 using ProductQualityControlLog.Resources.Events;
 using ProductQualityControlLog.Resources.Models;
-using ProductQualityControlLog.Resources.StaticLists;
 using System;
 using System.Collections.Generic;
 using Android.Net;

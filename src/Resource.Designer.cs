@@ -24,10 +24,10 @@ namespace ProductQualityControlLog {
 		public partial class Drawable {
 			
 			// aapt resource value: 0x7f020000
-			public const int AddIcon = 2130837504;
+			public const int plusbutton = 2130837504;
 			
 			// aapt resource value: 0x7f020001
-			public const int AddIconDisabled = 2130837505;
+			public const int plusbutton_disabled = 2130837505;
 			
 			// aapt resource value: 0x7f020002
 			public const int AlarmIcon = 2130837506;
@@ -76,43 +76,43 @@ namespace ProductQualityControlLog {
 		public partial class Id {
 			
 			// aapt resource value: 0x7f070006
-			public const int AddRecordButton = 2131099654;
+			public const int button_add = 2131099654;
 			
 			// aapt resource value: 0x7f070014
 			public const int Beep = 2131099668;
 			
 			// aapt resource value: 0x7f07000b
-			public const int HoldTimer = 2131099659;
+			public const int endtime_text = 2131099659;
 			
 			// aapt resource value: 0x7f070011
-			public const int LogListView = 2131099665;
+			public const int timer_item_listview = 2131099665;
 			
 			// aapt resource value: 0x7f07000d
-			public const int MenuButton = 2131099661;
+			public const int menu_button = 2131099661;
 			
 			// aapt resource value: 0x7f070013
 			public const int NoSound = 2131099667;
 			
 			// aapt resource value: 0x7f07000f
-			public const int OpenAddNewFragmentButton = 2131099663;
+			public const int button_addnewfragment_open = 2131099663;
 			
 			// aapt resource value: 0x7f07000e
-			public const int OpenDateButton = 2131099662;
+			public const int button_date = 2131099662;
 			
 			// aapt resource value: 0x7f070007
-			public const int Product = 2131099655;
+			public const int desc_text = 2131099655;
 			
 			// aapt resource value: 0x7f070000
-			public const int ProductSpinner = 2131099648;
+			public const int product_spinner = 2131099648;
 			
 			// aapt resource value: 0x7f070008
-			public const int Quantity = 2131099656;
+			public const int quantity_text = 2131099656;
 			
 			// aapt resource value: 0x7f070003
 			public const int QuantityLabel = 2131099651;
 			
 			// aapt resource value: 0x7f070004
-			public const int QuantityNumber = 2131099652;
+			public const int quantity_edit = 2131099652;
 			
 			// aapt resource value: 0x7f070015
 			public const int Rooster = 2131099669;
@@ -121,25 +121,28 @@ namespace ProductQualityControlLog {
 			public const int StopImagePlaceHolder = 2131099664;
 			
 			// aapt resource value: 0x7f07000c
-			public const int StopTimerButton = 2131099660;
+			public const int stop_button = 2131099660;
 			
 			// aapt resource value: 0x7f07000a
-			public const int Temperature = 2131099658;
+			public const int checkedtemp_text = 2131099658;
 			
 			// aapt resource value: 0x7f070001
-			public const int TemperatureLabel = 2131099649;
+			public const int addnewFragment_temperature_text = 2131099649;
 			
 			// aapt resource value: 0x7f070002
-			public const int TemperatureNumber = 2131099650;
+			public const int temperature_edit = 2131099650;
 			
 			// aapt resource value: 0x7f070009
-			public const int TimeChecked = 2131099657;
+			public const int checkedtime_text = 2131099657;
 			
 			// aapt resource value: 0x7f070005
-			public const int Units = 2131099653;
+			public const int unit_text = 2131099653;
 			
 			// aapt resource value: 0x7f070012
-			public const int VersionNumber = 2131099666;
+			public const int version_label = 2131099666;
+			
+			// aapt resource value: 0x7f070016
+			public const int addnewFragment_degrees = 2131099670;
 			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -155,7 +158,7 @@ namespace ProductQualityControlLog {
 			public const int AddNewLogFragment = 2130903040;
 			
 			// aapt resource value: 0x7f030001
-			public const int LogRow = 2130903041;
+			public const int ListViewTimerItem = 2130903041;
 			
 			// aapt resource value: 0x7f030002
 			public const int Main = 2130903042;
@@ -164,13 +167,42 @@ namespace ProductQualityControlLog {
 			public const int Menu = 2130903043;
 			
 			// aapt resource value: 0x7f030004
-			public const int SpinnerItem = 2130903044;
+			public const int start_dropdown_item = 2130903044;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
 			
 			private Layout() {
+			}
+		}
+		
+		public partial class Menu {
+			
+			// aapt resource value: 0x7f080000
+			public const int PopupMenu = 2131230720;
+			
+			static Menu() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Menu() {
+			}
+		}
+		
+		public partial class Raw {
+			
+			// aapt resource value: 0x7f040000
+			public const int PotOn = 2130968576;
+			
+			// aapt resource value: 0x7f040001
+			public const int timesUp = 2130968577;
+			
+			static Raw() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Raw() {
 			}
 		}
 		
