@@ -29,6 +29,18 @@ namespace Android.StandIn
     }
 
     /// <summary>
+    /// Queues work posted to the UI thread.
+    /// </summary>
+    internal class UiContext : SynchronizationContext
+    {
+        readonly ConcurrentQueue<Action> queue;
+
+        internal UiContext(ConcurrentQueue<Action> queue) => this.queue = queue;
+
+        public override void Post(SendOrPostCallback callback, object state) => queue.Enqueue(() => callback(state));
+    }
+
+    /// <summary>
     /// The phone. The thread that starts it is its UI thread, which runs the typed commands and,
     /// between them and during wait, what other threads queued for it.
     /// </summary>
@@ -68,11 +80,13 @@ namespace Android.StandIn
 
         /// <summary>
         /// Boots the phone afresh on this thread and launches the app's MainLauncher activity.
+        /// Awaits on this thread resume through its queue, as on Android's main looper.
         /// </summary>
         public static Device Start(Assembly app)
         {
             Current?.clock.Dispose();
             var device = Current = new Device(app);
+            SynchronizationContext.SetSynchronizationContext(new UiContext(device.queue));
             var launcher = app.GetTypes().First(type => type.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             device.StartActivity(new Intent(device.AppContext, launcher));
             device.Settle();

@@ -30,9 +30,19 @@ namespace ProductQualityControlLog.Tests
             ThreadPool.SetMinThreads(64, 64);
         }
 
+        public static LocalDao FreshDatabase()
+        {
+            // Without xunit's context, the test does not wait out LocalDao's async void syncs.
+            SynchronizationContext.SetSynchronizationContext(null);
+            var dao = new LocalDao();
+            dao.DeleteTable();
+            dao.CreateTable();
+            return dao;
+        }
+
         public static Device Start()
         {
-            new LocalDao().DeleteTable();
+            FreshDatabase();
             return Device.Start(typeof(MainActivity).Assembly);
         }
 
