@@ -1,7 +1,7 @@
 namespace ProductQualityControlLog
 {
 	/// <summary>
-	/// Action prefixes; callers append "|" and the list position to make each alarm intent
+	/// Action prefixes; callers append "|" and the record's Id to make each alarm intent
 	/// distinct.
 	/// </summary>
 	public class Constants

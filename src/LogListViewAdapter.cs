@@ -131,9 +131,9 @@ namespace ProductQualityControlLog
                 {
                     dao.DeleteRecord(item);
                     NotifyDataSetChanged();
-                    // Alarm intents are keyed by list position, so cancellation targets whatever
-                    // record held that position when the alarm was set.
-                    CancelNotifications(position);
+                    // Alarm intents are keyed by the record's Id, so cancellation targets this
+                    // record's alarm wherever the row now stands.
+                    CancelNotifications(item.Id);
                 });
                 builder.SetNegativeButton("Cancel", delegate (Object senderAlert, DialogClickEventArgs args)
                 {
@@ -157,7 +157,7 @@ namespace ProductQualityControlLog
                     item.IsTimerActive = false;
                     dao.UpdateRecord(item);
                     NotifyDataSetChanged();
-                    CancelNotifications(position);
+                    CancelNotifications(item.Id);
             }
             catch (Exception ex)
             {
@@ -165,7 +165,7 @@ namespace ProductQualityControlLog
             }
         }
 
-        private void CancelNotifications(int position)
+        private void CancelNotifications(int recordId)
         {
             try
             {
@@ -174,13 +174,13 @@ namespace ProductQualityControlLog
                 AlarmManager manager = (AlarmManager)context.GetSystemService(Context.AlarmService);
                 // The action string must match the one built in StartTimer exactly, with request
                 // code 0, for AlarmManager to find and cancel the same pending intent.
-                Intent intentShow = new Intent(Constants.ACTION_SHOW_ALARM + "|" + position, null, context, typeof(TimerNotificationService));
+                Intent intentShow = new Intent(Constants.ACTION_SHOW_ALARM + "|" + recordId, null, context, typeof(TimerNotificationService));
                 PendingIntent pendingUpdateIntent = PendingIntent.GetService(context, 0, intentShow, PendingIntentFlags.UpdateCurrent);
                 manager.Cancel(pendingUpdateIntent);
 
-                Intent intentDelete = new Intent(Constants.ACTION_DELETE_ALARM + "|" + position, null, context, typeof(TimerNotificationService));
+                Intent intentDelete = new Intent(Constants.ACTION_DELETE_ALARM + "|" + recordId, null, context, typeof(TimerNotificationService));
                 PendingIntent pendingDeleteIntent = PendingIntent.GetService(context, 0, intentDelete, PendingIntentFlags.UpdateCurrent);
-                // Sends the delete action to the notification service for this position in
+                // Sends the delete action to the notification service for this record in
                 // addition to cancelling the alarm.
                 pendingDeleteIntent.Send();
 
@@ -208,7 +208,7 @@ namespace ProductQualityControlLog
                     dao.UpdateRecord(item);
 
                     AlarmManager manager = (AlarmManager)context.GetSystemService(Context.AlarmService);
-                    Intent intent = new Intent(Constants.ACTION_SHOW_ALARM + "|" + position.ToString(), null, context, typeof(TimerNotificationService));
+                    Intent intent = new Intent(Constants.ACTION_SHOW_ALARM + "|" + item.Id.ToString(), null, context, typeof(TimerNotificationService));
                     PendingIntent pendingUpdateIntent = PendingIntent.GetService(context, 0, intent, PendingIntentFlags.UpdateCurrent);
 
                     // Uses wall-clock milliseconds to match the RtcWakeup alarm type.
