@@ -17,8 +17,8 @@ namespace ProductQualityControlLog
     /// </summary>
     public class RemoteDao
     {
-        // host address.
-        static string host = "https://comtab-api.example/";
+        // host address: the PQCL_API_HOST setting, else the company's service.
+        static string host = Environment.GetEnvironmentVariable("PQCL_API_HOST") ?? "https://comtab-api.example/";
 
         // to track how many times it failed to insert the record to the remote database. 
         private int InsertFailCount = 0;
