@@ -58,7 +58,7 @@ namespace ProductQualityControlLog
                 //set endtime
                 if(logList[position].IsTimerActive && logList[position].RemovalTime == DateTime.MinValue)
                 {
-                    StartTimer(logList[position], position);
+                    StartTimer(logList[position]);
                 }
 
                 //update endtime text
@@ -101,12 +101,12 @@ namespace ProductQualityControlLog
                 {
                     stopButton.Click += (sender, e) =>
                     {
-                        StopButtonClick(logList[(int)((ImageButton)sender).Tag], (int)((ImageButton)sender).Tag);
+                        StopButtonClick(logList[(int)((ImageButton)sender).Tag]);
                     };
 
                     view.LongClick += (sender, e) =>
                     {
-                        DeleteButtonClick(logList[(int)((View)sender).Tag], (int)((View)sender).Tag);
+                        DeleteButtonClick(logList[(int)((View)sender).Tag]);
                     };
                 }
 
@@ -120,7 +120,7 @@ namespace ProductQualityControlLog
         }
 
 
-        private void DeleteButtonClick(CookLogModel item, int position)
+        private void DeleteButtonClick(CookLogModel item)
         {
             try
             {
@@ -149,7 +149,7 @@ namespace ProductQualityControlLog
             }
         }
 
-        private void StopButtonClick(CookLogModel item, int position)
+        private void StopButtonClick(CookLogModel item)
         {
             try
             {
@@ -198,7 +198,7 @@ namespace ProductQualityControlLog
         /// Sets the removal time from the product's holding duration in milliseconds, saves it,
         /// then schedules an exact wake-up alarm for the same moment.
         /// </summary>
-        private void StartTimer(CookLogModel item, int position)
+        private void StartTimer(CookLogModel item)
         {
             try
             {
