@@ -186,13 +186,13 @@ namespace Android.App
                 return this;
             }
 
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(text, handler, -1);
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(text, handler);
 
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(text, handler, -2);
+            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => SetButton(text, handler);
 
-            Builder SetButton(string text, EventHandler<DialogClickEventArgs> handler, int which)
+            Builder SetButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
-                dialog.Buttons.Add((text, d => handler(d, new DialogClickEventArgs(which))));
+                dialog.Buttons.Add((text, d => handler(d, new DialogClickEventArgs())));
                 return this;
             }
 

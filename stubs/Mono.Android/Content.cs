@@ -40,10 +40,7 @@ namespace Android.Content
         public string Action { get; set; }
     }
 
-    public interface IDialogInterface
-    {
-        void Dismiss();
-    }
+    public interface IDialogInterface { }
 
     public interface IDialogInterfaceOnDismissListener
     {
@@ -51,14 +48,9 @@ namespace Android.Content
     }
 
     /// <summary>
-    /// Which dialog button was pressed.
+    /// Tells that a dialog button was pressed.
     /// </summary>
-    public class DialogClickEventArgs : EventArgs
-    {
-        public DialogClickEventArgs(int which) => Which = which;
-
-        public int Which { get; }
-    }
+    public class DialogClickEventArgs : EventArgs { }
 }
 
 namespace Android.Content.PM

@@ -24,9 +24,7 @@ namespace Android.Widget
 
         public enum BufferType
         {
-            Normal,
-            Spannable,
-            Editable
+            Normal
         }
     }
 
@@ -54,14 +52,9 @@ namespace Android.Widget
         public BaseAdapter Adapter { get; set; }
 
         /// <summary>
-        /// The position picked.
+        /// Tells that an item was picked.
         /// </summary>
-        public class ItemSelectedEventArgs : EventArgs
-        {
-            public ItemSelectedEventArgs(int position) => Position = position;
-
-            public int Position { get; }
-        }
+        public class ItemSelectedEventArgs : EventArgs { }
     }
 
     /// <summary>
@@ -116,7 +109,7 @@ namespace Android.Widget
         void IPopup.Pick(int position)
         {
             Selected = position;
-            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(position));
+            ItemSelected?.Invoke(this, new ItemSelectedEventArgs());
         }
     }
 
@@ -247,8 +240,7 @@ namespace Android.Widget
 
     public enum ToastLength
     {
-        Short,
-        Long
+        Short
     }
 
     /// <summary>
