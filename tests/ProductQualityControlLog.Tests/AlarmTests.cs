@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using Android.App;
 using Android.Content;
@@ -75,20 +74,13 @@ namespace ProductQualityControlLog.Tests
         public void TheServiceLogsAnUnknownActionAndPostsNothing()
         {
             var device = Phone.Start();
-            var errors = new StringWriter();
-            var standardError = Console.Error;
-            Console.SetError(TextWriter.Synchronized(errors));
-            try
+            Phone.WithLog(errors =>
             {
                 var intent = new Intent("timer.ACTION_UNKNOWN|1", null, GlobalContext.gContext, typeof(TimerNotificationService));
                 PendingIntent.GetService(GlobalContext.gContext, 0, intent, PendingIntentFlags.UpdateCurrent).Send();
                 Assert.DoesNotContain("notification", device.Do("wait 3"));
                 Assert.Contains("E/OnHandleIntent: Undefined constant used: timer.ACTION_UNKNOWN|1", errors.ToString());
-            }
-            finally
-            {
-                Console.SetError(standardError);
-            }
+            });
         }
     }
 }

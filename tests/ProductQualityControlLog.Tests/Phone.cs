@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -63,6 +64,24 @@ namespace ProductQualityControlLog.Tests
         /// </summary>
         public static string Line(string screen, string start) =>
             screen.Split('\n').Select(line => line.Trim()).FirstOrDefault(line => line.StartsWith(start));
+
+        /// <summary>
+        /// Runs the test with standard error, where the app logs, read into the writer it gets.
+        /// </summary>
+        public static void WithLog(Action<StringWriter> test)
+        {
+            var log = new StringWriter();
+            var standardError = Console.Error;
+            Console.SetError(TextWriter.Synchronized(log));
+            try
+            {
+                test(log);
+            }
+            finally
+            {
+                Console.SetError(standardError);
+            }
+        }
 
         public static string[] Alarms(string screen) =>
             screen.Split('\n').Where(line => line.StartsWith("alarm ")).ToArray();

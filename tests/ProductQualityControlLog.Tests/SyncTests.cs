@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -67,11 +66,7 @@ namespace ProductQualityControlLog.Tests
 
         [Fact]
         public Task ARefusedSyncLeavesTheRecordsUnmarkedAndLogsTheError() => WithService("not the password", (api, dao) =>
-        {
-            var errors = new StringWriter();
-            var standardError = Console.Error;
-            Console.SetError(TextWriter.Synchronized(errors));
-            try
+            Phone.WithLog(errors =>
             {
                 var check = Check();
                 dao.InsertRecord(check);
@@ -81,11 +76,6 @@ namespace ProductQualityControlLog.Tests
                 WaitUntil(() => errors.ToString().Contains("E/RemoteDaoDeleteRecord: "));
                 Assert.Equal("d", dao.GetDeletedUnSyncdRecords().Single().Status);
                 Assert.Empty(api.Inserted.Concat(api.Deleted));
-            }
-            finally
-            {
-                Console.SetError(standardError);
-            }
-        });
+            }));
     }
 }
