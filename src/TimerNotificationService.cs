@@ -75,7 +75,7 @@ namespace ProductQualityControlLog
                         if (!isUserCanceled)
                         {
                             // Each tick wakes the screen and takes a new full wake lock in place
-                            // of the old one. The lock is not released when the timer stops.
+                            // of the old one. The lock is released when the timer stops.
                             WakeLockerHelper.Acquire(this);
 
                             // Tapping the notification sends the DELETE action back to this
@@ -98,7 +98,7 @@ namespace ProductQualityControlLog
                         }
                         else
                         {
-                            timer.Stop();
+                            timer.Stop(); WakeLockerHelper.Release();
                         }
                     }
 

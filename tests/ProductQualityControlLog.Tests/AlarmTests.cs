@@ -30,7 +30,9 @@ namespace ProductQualityControlLog.Tests
             Assert.Single(Phone.Alarms(screen));
 
             device.Do("notification 1002");
-            Assert.DoesNotContain("notification 1002", device.Do("wait 5"));
+            screen = device.Do("wait 5");
+            Assert.DoesNotContain("notification 1002", screen);
+            Assert.DoesNotContain("wake lock held", screen);
         }
 
         [Fact]
@@ -48,7 +50,9 @@ namespace ProductQualityControlLog.Tests
             screen = device.Do("tap stop_button 0");
             Assert.DoesNotContain("notification 1002", screen);
             Assert.Empty(Phone.Alarms(screen));
-            Assert.DoesNotContain("notification 1002", device.Do("wait 5"));
+            screen = device.Do("wait 5");
+            Assert.DoesNotContain("notification 1002", screen);
+            Assert.DoesNotContain("wake lock held", screen);
         }
 
         [Fact]
