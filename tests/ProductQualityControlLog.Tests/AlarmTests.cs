@@ -10,6 +10,13 @@ namespace ProductQualityControlLog.Tests
     {
         const string Notification = "notification 1002 \"Product Quality Control Log\" \"Some food items are ready to be removed from the hotcase!\" sound ";
 
+        static void AssertRingingEnded(Android.StandIn.Device device)
+        {
+            string screen = device.Do("wait 5");
+            Assert.DoesNotContain("notification 1002", screen);
+            Assert.DoesNotContain("wake lock held", screen);
+        }
+
         [Fact]
         public void EachRecordGetsAnAlarmThatRingsUntilTheNotificationIsTapped()
         {
@@ -30,9 +37,7 @@ namespace ProductQualityControlLog.Tests
             Assert.Single(Phone.Alarms(screen));
 
             device.Do("notification 1002");
-            screen = device.Do("wait 5");
-            Assert.DoesNotContain("notification 1002", screen);
-            Assert.DoesNotContain("wake lock held", screen);
+            AssertRingingEnded(device);
         }
 
         [Fact]
@@ -50,9 +55,7 @@ namespace ProductQualityControlLog.Tests
             screen = device.Do("tap stop_button 0");
             Assert.DoesNotContain("notification 1002", screen);
             Assert.Empty(Phone.Alarms(screen));
-            screen = device.Do("wait 5");
-            Assert.DoesNotContain("notification 1002", screen);
-            Assert.DoesNotContain("wake lock held", screen);
+            AssertRingingEnded(device);
         }
 
         [Fact]
