@@ -18,6 +18,9 @@ namespace ProductQualityControlLog
     {
         private RemoteDao remoteDao = new RemoteDao();
 
+        // to track how many times it failed to update the syncd records.
+        private int UpdateFailCount = 0;
+
         /// <summary>
         /// Create the table if it doesn't exist. 
         /// </summary>
@@ -52,11 +55,11 @@ namespace ProductQualityControlLog
 
                 // The sync runs on a worker thread because RemoteDao blocks on HTTP results and
                 // can sleep for minutes between retries. This method is async void, so the caller
-                // cannot await it, and exceptions thrown after the await are not observed by the
-                // caller.
+                // cannot await it, and the catch below takes every exception, which would
+                // otherwise crash the app.
                 await Task.Run(() => remoteDao.InsertRecord(DateTime.Now));
             }
-            catch (SQLiteException ex)
+            catch (Exception ex)
             {
                 Log.Error("InsertRecord", ex.Message);
             }
@@ -224,13 +227,17 @@ namespace ProductQualityControlLog
             {
                 Log.Error("UpdateUnSyncdRecords", ex.Message);
 
-                // After a failure the whole list is retried after a random wait of 1 to 5 seconds.
-                // There is no retry limit, and it recurses while holding the calling thread.
+                // After a failure the whole list is retried after a random wait of 1 to 5 seconds,
+                // up to 10 times per LocalDao instance, while holding the calling thread.
                 // Statements that already ran before the error run again. The delete and update
                 // statements have the same result when repeated.
-                Random random = new Random();
-                Thread.Sleep(random.Next(1000, 5000));
-                UpdateUnSyncdRecords(syncList);
+                if (UpdateFailCount < 10)
+                {
+                    UpdateFailCount++;
+                    Random random = new Random();
+                    Thread.Sleep(random.Next(1000, 5000));
+                    UpdateUnSyncdRecords(syncList);
+                }
             }
         }
 

@@ -37,10 +37,11 @@ namespace ProductQualityControlLog
 
         public override View GetView(int position, View convertView, ViewGroup parent)
         {
+            View view = null;
             try
             {
                 // Rows are recycled, so every field and colour set below must be set on each call.
-                View view = convertView ?? LayoutInflater.From(context).Inflate(Resource.Layout.ListViewTimerItem, null, false);
+                view = convertView ?? LayoutInflater.From(context).Inflate(Resource.Layout.ListViewTimerItem, null, false);
                 TextView textViewTimerDesc = view.FindViewById<TextView>(Resource.Id.desc_text);
                 textViewTimerDesc.Text = logList[position].Product;
 
@@ -60,6 +61,14 @@ namespace ProductQualityControlLog
                 {
                     StartTimer(logList[position]);
                 }
+
+                // A recycled row may still be red from a filter item, so each row starts white
+                // with black text, as an overdue row shows.
+                view.SetBackgroundColor(Color.ParseColor("#ffffff"));
+                textViewTimerDesc.SetTextColor(Color.ParseColor("#000000"));
+                textViewQuantity.SetTextColor(Color.ParseColor("#000000"));
+                textViewCheckedTime.SetTextColor(Color.ParseColor("#000000"));
+                textViewTimeLeft.SetTextColor(Color.ParseColor("#000000"));
 
                 //update endtime text
                 if (logList[position].RemovalTime > DateTime.Now)
@@ -115,7 +124,7 @@ namespace ProductQualityControlLog
             catch (Exception ex)
             {
                 Android.Util.Log.Error("GetView", ex.Message);
-                return null;
+                return view;
             }
         }
 

@@ -30,6 +30,7 @@ namespace ProductQualityControlLog
         static Button dateButton;
         static DateTime selectedDate;
         static bool refreshTimerStarted;
+        static System.Timers.Timer refreshTimer;
         public static Android.Net.Uri NotificationSoundUri;
         PopupMenu myMenu;
 
@@ -74,7 +75,19 @@ namespace ProductQualityControlLog
         protected override void OnResume()
         {
             base.OnResume();
+            StartRefreshTimer();
             RefreshListView();
+        }
+
+        /// <summary>
+        /// Stops the refresh timer while the screen is away; OnResume starts it again for this
+        /// activity.
+        /// </summary>
+        protected override void OnPause()
+        {
+            base.OnPause();
+            refreshTimer.Stop();
+            refreshTimerStarted = false;
         }
 
         void IDialogInterfaceOnDismissListener.OnDismiss(IDialogInterface dialog)
@@ -92,7 +105,7 @@ namespace ProductQualityControlLog
             {
                 refreshTimerStarted = true;
 
-                var timer = new System.Timers.Timer(60000);
+                var timer = refreshTimer = new System.Timers.Timer(60000);
                 timer.Elapsed += (sender, e) =>
                 {
                     // Timer ticks arrive on a pool thread, and the ListView may only be touched on

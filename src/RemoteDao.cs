@@ -52,14 +52,13 @@ namespace ProductQualityControlLog
 
                         List<InsertProductQualityControlLogModel> postModel = new List<InsertProductQualityControlLogModel>();
                         // The Bluetooth adapter's device name is sent as AccountNumber. On a
-                        // device without Bluetooth, DefaultAdapter is null and this throws inside
-                        // the loop.
+                        // device without Bluetooth, DefaultAdapter is null and none is sent.
                         BluetoothAdapter myDeviceAdapter = BluetoothAdapter.DefaultAdapter;
                         foreach (CookLogModel item in list)
                         {
                             postModel.Add(new InsertProductQualityControlLogModel
                             {
-                                AccountNumber = myDeviceAdapter.Name,
+                                AccountNumber = myDeviceAdapter?.Name,
                                 LocalLogId = item.Id,
                                 FinishedProduct = item.Product,
                                 Quantity = item.Quantity,
@@ -133,7 +132,7 @@ namespace ProductQualityControlLog
                         {
                             postModel.Add(new DeleteProductQualityControlLogModel
                             {
-                                AccountNumber = myDeviceAdapter.Name,
+                                AccountNumber = myDeviceAdapter?.Name,
                                 LocalLogId = item.Id,
                                 DeactivationDate = deactivationDate,
                                 ModifiedBy = "PQCL"

@@ -17,10 +17,10 @@ namespace ProductQualityControlLog
     public class TimerNotificationService : IntentService
     {
         /// <summary>
-        /// Shared by every timer this service creates. Setting it to true stops all repeating
-        /// notifications the next time each timer fires.
+        /// Shared by every timer this service creates. Each cancel counts it up, which stops all
+        /// repeating notifications started before it the next time each timer fires.
         /// </summary>
-        static bool isUserCanceled;
+        static int userCancelCount;
 
         //constructor - this needed to be added for OnHandleIntent to work.
         public TimerNotificationService() { }
@@ -68,11 +68,12 @@ namespace ProductQualityControlLog
             try
             {
                 var timer = new Timer(2500);
+                int startCancelCount = userCancelCount;
                 timer.Elapsed += (sender, e) =>
                 {
                     try
                     {
-                        if (!isUserCanceled)
+                        if (startCancelCount == userCancelCount)
                         {
                             // Each tick wakes the screen and takes a new full wake lock in place
                             // of the old one. The lock is released when the timer stops.
@@ -107,10 +108,7 @@ namespace ProductQualityControlLog
                         Android.Util.Log.Error("SetupRepeatingNotification - timer elapsed", ex.Message);
                     }
                 };
-                // The flag is cleared after Start. Nothing fires before the first 2.5 s interval,
-                // so the first tick still sees false.
                 timer.Start();
-                isUserCanceled = false;
             }
             catch (Exception ex)
             {
@@ -121,7 +119,7 @@ namespace ProductQualityControlLog
         void DeleteNotification()
         {
 
-            isUserCanceled = true;
+            userCancelCount++;
         }
     }
 }

@@ -47,11 +47,15 @@ namespace Android.App
 
         protected virtual void OnResume() { }
 
+        protected virtual void OnPause() { }
+
         internal void Create()
         {
             OnCreate(null);
             OnResume();
         }
+
+        internal void Pause() => OnPause();
 
         public bool RequestWindowFeature(WindowFeatures featureId) => true;
 

@@ -232,6 +232,7 @@ namespace Android.StandIn
             }
             else if (activities.Count > 0)
             {
+                activities[^1].Pause();
                 activities.RemoveAt(activities.Count - 1);
             }
             return null;

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Android.App;
 using Android.Content;
+using ProductQualityControlLog.Resources.Models;
 using Xunit;
 
 namespace ProductQualityControlLog.Tests
@@ -75,6 +77,10 @@ namespace ProductQualityControlLog.Tests
 
             Assert.Matches("^row 0: background #ffa0a0 \\| desc_text \"Filter Fryer A\" .*endtime_text \"--:--\"", Phone.Line(screen, "row 0"));
             Assert.Matches("^row 1: background #ffffff \\| desc_text \"Biscuits\" .*endtime_text \"REMOVE FROM HOTCASE!\"", Phone.Line(screen, "row 1"));
+
+            // A row scrolled out red from a filter and handed back for a running item.
+            var adapter = new LogListViewAdapter(GlobalContext.gContext, new List<CookLogModel> { new CookLogModel { Product = "Filter Fryer A" }, new CookLogModel { Product = "Biscuits", RemovalTime = DateTime.Now.AddHours(1) } });
+            Assert.Equal("#ffffff", adapter.GetView(1, adapter.GetView(0, null, null), null).Background);
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using ProductQualityControlLog.Resources.Models;
 using Xunit;
@@ -26,10 +27,31 @@ namespace ProductQualityControlLog.Tests
 
             var record = new LocalDao().GetCreatedUnSyncdRecords().Single();
             Assert.DoesNotContain("dialog", screen);
-            Assert.Matches("^row 0: desc_text \"Biscuits\" \\| quantity_text \"12\" \\| checkedtime_text \"" + record.TimeChecked.ToString("hh:mm tt") + "\" \\| checkedtemp_text \"165\" \\| endtime_text \"0(2:59|3:00)\" \\| stop_button$", Phone.Line(screen, "row 0"));
+            Assert.Matches("^row 0: background #ffffff \\| desc_text \"Biscuits\" \\| quantity_text \"12\" \\| checkedtime_text \"" + record.TimeChecked.ToString("hh:mm tt") + "\" \\| checkedtemp_text \"165\" \\| endtime_text \"0(2:59|3:00)\" \\| stop_button$", Phone.Line(screen, "row 0"));
             Assert.Equal("alarm " + record.RemovalTime.ToString("yyyy-MM-dd HH:mm:ss") + " timer.ACTION_SHOW|" + record.Id, Phone.Alarms(screen).Single());
             Assert.Equal(("Biscuits", 12, 165, "c", true), (record.Product, record.Quantity, record.Temperature, record.Status, record.IsTimerActive));
             Assert.InRange((record.RemovalTime - record.TimeChecked).TotalMinutes, 180, 180.1);
+        }
+
+        [Fact]
+        public void ACheckTheDatabaseCannotTakeIsLoggedAndTheAppRunsOn()
+        {
+            var device = Phone.Start();
+            string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "ProductLog", "ProductLog.db");
+            File.Delete(file);
+            Directory.CreateDirectory(file);
+            try
+            {
+                Phone.WithLog(errors =>
+                {
+                    Assert.Null(Phone.Line(device.LogCheck("Biscuits", "165", "12"), "row 0"));
+                    Assert.Contains("E/InsertRecord: ", errors.ToString());
+                });
+            }
+            finally
+            {
+                Directory.Delete(file);
+            }
         }
 
         [Fact]

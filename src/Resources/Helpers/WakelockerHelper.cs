@@ -1,12 +1,13 @@
 using Android.App;
 using Android.Content;
 using Android.OS;
+using System.Runtime.CompilerServices;
 
 namespace ProductQualityControlLog.Resources.Helpers
 {
     /// <summary>
     /// Keeps one process-wide wake lock in a static field. Every call to Acquire replaces the
-    /// previous lock, so at most one is held at a time.
+    /// previous lock, so at most one is held at a time; timer threads take turns at the field.
     /// </summary>
     public class WakeLockerHelper
     {
@@ -16,6 +17,7 @@ namespace ProductQualityControlLog.Resources.Helpers
         /// Acquire the WakeLock
         /// </summary>
         /// <param name="ctx"></param>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void Acquire(Context ctx)
         {
             try
@@ -43,6 +45,7 @@ namespace ProductQualityControlLog.Resources.Helpers
         /// <summary>
         /// Releases the WakeLock
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void Release()
         {
             //Release the lock
