@@ -39,12 +39,12 @@ namespace ProductQualityControlLog
                 // logs it.
                 switch (intent.Action.Split('|')[0])
                 {
-                    case "timer.ACTION_SHOW":
+                    case Constants.ACTION_SHOW_ALARM:
                         SetupRepeatingNotification();
                         ((MainActivity)GlobalContext.gContext).RefreshListView();
                         break;
 
-                    case "timer.ACTION_DELETE":
+                    case Constants.ACTION_DELETE_ALARM:
                         DeleteNotification();
                         break;
 
@@ -82,7 +82,7 @@ namespace ProductQualityControlLog
                             // Tapping the notification sends the DELETE action back to this
                             // service, which sets the cancel flag. Request code 0 with
                             // UpdateCurrent reuses a single PendingIntent.
-                            Intent deleteIntent = new Intent("timer.ACTION_DELETE", null, this, typeof(TimerNotificationService));
+                            Intent deleteIntent = new Intent(Constants.ACTION_DELETE_ALARM, null, this, typeof(TimerNotificationService));
                             PendingIntent pendingIntent = PendingIntent.GetService(this, 0, deleteIntent, PendingIntentFlags.UpdateCurrent);
                             Notification.Builder notification = new Notification.Builder(this);
                             notification.SetAutoCancel(true)
