@@ -76,8 +76,7 @@ namespace ProductQualityControlLog
                 {
                     // The whole table is loaded into memory and then filtered and sorted in LINQ
                     // to Objects, not in SQL.
-                    var list = from s in connection.Table<CookLogModel>().ToList()
-                               from CookLogModel item in new CookLogModel[] { s }.ToList()
+                    var list = from item in connection.Table<CookLogModel>().ToList()
                                where item.Status == "c"
                                orderby item.TimeChecked descending
                                select item;
@@ -103,8 +102,7 @@ namespace ProductQualityControlLog
             {
                 using (SQLiteConnection connection = GetConnection())
                 {
-                    var list = from s in connection.Table<CookLogModel>().ToList()
-                               from CookLogModel item in new CookLogModel[] { s }.ToList()
+                    var list = from item in connection.Table<CookLogModel>().ToList()
                                where item.Status == "d"
                                orderby item.TimeChecked descending
                                select item;
@@ -129,8 +127,7 @@ namespace ProductQualityControlLog
             {
                 using (SQLiteConnection connection = GetConnection())
                 {
-                    var list = from s in connection.Table<CookLogModel>().ToList()
-                               from CookLogModel item in new CookLogModel[] { s }.ToList()
+                    var list = from item in connection.Table<CookLogModel>().ToList()
                                where item.TimeChecked.Date == selectedDate.Date && item.Status != "d"
                                orderby item.TimeChecked descending
                                select item;
