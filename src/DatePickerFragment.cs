@@ -27,8 +27,7 @@ namespace ProductQualityControlLog
             DateTime currently = DateTime.Now;
             // Android months are zero-based, so one is subtracted here and added back in
             // OnDateSet; e.g. March is passed as 2.
-            DatePickerDialog dialog = new DatePickerDialog(Activity, this, currently.Year, currently.Month - 1, currently.Day);
-            return dialog;
+            return new DatePickerDialog(Activity, this, currently.Year, currently.Month - 1, currently.Day);
         }
 
         public void OnDateSet(Android.Widget.DatePicker view, int year, int monthOfYear, int dayOfMonth)

@@ -253,8 +253,7 @@ namespace ProductQualityControlLog
                 System.IO.Directory.CreateDirectory(baseDir);
                 var path = System.IO.Path.Combine(baseDir, "ProductLog.db");
                 // The second argument stores DateTime values as ticks, not as text.
-                var connection = new SQLiteConnection(path, true);
-                return connection;
+                return new SQLiteConnection(path, true);
             }
             catch (Exception ex)
             {

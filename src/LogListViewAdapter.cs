@@ -213,18 +213,18 @@ namespace ProductQualityControlLog
             {
                 if (!IsItemFilter(item.Product))
                 {
-                    item.RemovalTime = DateTime.Now.AddMilliseconds(Convert.ToDouble(ProductTimerHelper.GetProductExpirationTime(item.Product)));
+                    item.RemovalTime = DateTime.Now.AddMilliseconds(ProductTimerHelper.GetProductExpirationTime(item.Product));
                     dao.UpdateRecord(item);
 
                     AlarmManager manager = (AlarmManager)context.GetSystemService(Context.AlarmService);
-                    Intent intent = new Intent(Constants.ACTION_SHOW_ALARM + "|" + item.Id.ToString(), null, context, typeof(TimerNotificationService));
+                    Intent intent = new Intent(Constants.ACTION_SHOW_ALARM + "|" + item.Id, null, context, typeof(TimerNotificationService));
                     PendingIntent pendingUpdateIntent = PendingIntent.GetService(context, 0, intent, PendingIntentFlags.UpdateCurrent);
 
                     // Uses wall-clock milliseconds to match the RtcWakeup alarm type.
                     long timeToSound = Java.Lang.JavaSystem.CurrentTimeMillis() + ProductTimerHelper.GetProductExpirationTime(item.Product);
                     manager.SetExact(AlarmType.RtcWakeup, timeToSound, pendingUpdateIntent);
 
-                    item.RemovalTime = DateTime.Now.AddMilliseconds(Convert.ToDouble(ProductTimerHelper.GetProductExpirationTime(item.Product)));
+                    item.RemovalTime = DateTime.Now.AddMilliseconds(ProductTimerHelper.GetProductExpirationTime(item.Product));
                 }
             }
             catch (Exception ex)

@@ -105,8 +105,8 @@ namespace ProductQualityControlLog
             {
                 refreshTimerStarted = true;
 
-                var timer = refreshTimer = new System.Timers.Timer(60000);
-                timer.Elapsed += (sender, e) =>
+                refreshTimer = new System.Timers.Timer(60000);
+                refreshTimer.Elapsed += (sender, e) =>
                 {
                     // Timer ticks arrive on a pool thread, and the ListView may only be touched on
                     // the UI thread.
@@ -117,7 +117,7 @@ namespace ProductQualityControlLog
                     });
                 };
 
-                timer.Start();
+                refreshTimer.Start();
             }
         }
 

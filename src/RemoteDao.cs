@@ -75,11 +75,10 @@ namespace ProductQualityControlLog
                         var response = client.PostAsync(host + "api/ProductQualityControlLog/Insert", new StringContent(data, Encoding.UTF8, "application/json")).Result;
                         using (HttpContent content = response.Content)
                         {
-                            var str = content.ReadAsStringAsync();
                             // Only the exact response body "true" counts as success. Anything
                             // else, including an HTTP error page, raises an exception so that the
                             // rows are not marked as synced.
-                            if (str.Result != "true")
+                            if (content.ReadAsStringAsync().Result != "true")
                                 throw new Exception();
                         }
                     }
@@ -145,8 +144,7 @@ namespace ProductQualityControlLog
                         var response = client.PutAsync(host + "api/ProductQualityControlLog/Delete", new StringContent(data, Encoding.UTF8, "application/json")).Result;
                         using (HttpContent content = response.Content)
                         {
-                            var str = content.ReadAsStringAsync();
-                            if (str.Result != "true")
+                            if (content.ReadAsStringAsync().Result != "true")
                                 throw new Exception();
                         }
                     }
