@@ -80,7 +80,7 @@ namespace ProductQualityControlLog
                             WakeLockerHelper.Acquire(this);
 
                             // Tapping the notification sends the DELETE action back to this
-                            // service, which sets the cancel flag. Request code 0 with
+                            // service, which counts a cancel. Request code 0 with
                             // UpdateCurrent reuses a single PendingIntent.
                             Intent deleteIntent = new Intent(Constants.ACTION_DELETE_ALARM, null, this, typeof(TimerNotificationService));
                             PendingIntent pendingIntent = PendingIntent.GetService(this, 0, deleteIntent, PendingIntentFlags.UpdateCurrent);
@@ -99,7 +99,8 @@ namespace ProductQualityControlLog
                         }
                         else
                         {
-                            timer.Stop(); WakeLockerHelper.Release();
+                            timer.Stop();
+                            WakeLockerHelper.Release();
                         }
                     }
 
