@@ -63,7 +63,7 @@ namespace ProductQualityControlLog
                 }
 
                 // A recycled row may still be red from a filter item, so each row starts white
-                // with black text, as an overdue row shows.
+                // with black text, and only a filter row turns red below.
                 view.SetBackgroundColor(Color.ParseColor("#ffffff"));
                 textViewTimerDesc.SetTextColor(Color.ParseColor("#000000"));
                 textViewQuantity.SetTextColor(Color.ParseColor("#000000"));
@@ -82,19 +82,10 @@ namespace ProductQualityControlLog
                 {
                     textViewTimeLeft.Text = "--:--";
                     view.SetBackgroundColor(Color.ParseColor("#ffa0a0"));
-                    textViewTimerDesc.SetTextColor(Color.ParseColor("#000000"));
-                    textViewQuantity.SetTextColor(Color.ParseColor("#000000"));
-                    textViewCheckedTime.SetTextColor(Color.ParseColor("#000000"));
-                    textViewTimeLeft.SetTextColor(Color.ParseColor("#000000"));
                 }
                 else if (logList[position].RemovalTime != DateTime.MinValue && logList[position].RemovalTime < DateTime.Now && !IsItemFilter(logList[position].Product))
                 {
                     textViewTimeLeft.Text = "REMOVE FROM HOTCASE!";
-                    view.SetBackgroundColor(Color.ParseColor("#ffffff"));
-                    textViewTimerDesc.SetTextColor(Color.ParseColor("#000000"));
-                    textViewQuantity.SetTextColor(Color.ParseColor("#000000"));
-                    textViewCheckedTime.SetTextColor(Color.ParseColor("#000000"));
-                    textViewTimeLeft.SetTextColor(Color.ParseColor("#000000"));
                 }
                 else if (logList[position].RemovalTime == DateTime.MinValue)
                 {
